@@ -17,6 +17,7 @@ $good
 $good"
 check unavailable "$(input https://voucher-secondary.example$p$t | env -u DISPLAY mono $exe; echo $?)" "UNAVAILABLE
 1"
+# Refused: one input a rule in Main; the last fills the 4600-character buffer, its link line padded with spaces that Uri trims.
 for in in "$good" "$(input http://voucher-primary.example$p$t)" "$(input https://other.example$p$t)" \
   "$(input $h:8443$p$t)" "$(input https://u@voucher-primary.example$p$t)" "$(input "$good?a=1")" "$(input "$good#f")" \
   "$(input $h$p${t:1})" "$good
