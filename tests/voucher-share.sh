@@ -18,10 +18,10 @@ $good"
 check unavailable "$(input https://voucher-secondary.example$p$t | env -u DISPLAY mono $exe; echo $?)" "UNAVAILABLE
 1"
 # Refused: one input a rule in Main; the last fills the 4600-character buffer, its link line padded with spaces that Uri trims.
-for in in "$good" "$(input http://voucher-primary.example$p$t)" "$(input https://other.example$p$t)" \
+for bad in "$good" "$(input http://voucher-primary.example$p$t)" "$(input https://other.example$p$t)" \
   "$(input $h:8443$p$t)" "$(input https://u@voucher-primary.example$p$t)" "$(input "$good?a=1")" "$(input "$good#f")" \
   "$(input $h$p${t:1})" "$good
 Voucher" "$(input $good "$(printf 'x%.0s' {1..3985})")" "$(printf ' %.0s' {1..400})$(input $good "$(printf 'x%.0s' {1..3970})")y"; do
-  check "refused #$((n+=1))" "$(printf %s "$in" | mono $exe; echo $?)" 2
+  check "refused #$((n+=1))" "$(printf %s "$bad" | mono $exe; echo $?)" 2
 done
 rm -f $sheet; echo "$pass passed, $fail failed"; [ $fail = 0 ]
