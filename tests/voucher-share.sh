@@ -7,10 +7,10 @@ check() { if [ "$2" = "$3" ]; then pass=$((pass+1)); else fail=$((fail+1)); echo
 input() { printf '%s\n%s\n%s' "$1" "${2:-Voucher 1234}" "$1"; }
 p=/neighborhood/interior-checkout/voucher/ t=$(printf 'A%.0s' {1..40})_-9 h=https://voucher-primary.example
 good=$h$p$t
-# The window closes itself after 120 s.
+# The window closes itself after 120 s; Mono may warn on stderr before the sheet.
 check share "$(input $good | timeout 150 xvfb-run -a mono $exe 2>$sheet; echo $?)" "READY
 0"
-check sheet "$(cat $sheet)" "OBSAVEL 가상 상품권
+check sheet "$(tail -n5 $sheet)" "OBSAVEL 가상 상품권
 가상 체험용 · 실제 매장 사용 불가
 Voucher 1234
 $good
